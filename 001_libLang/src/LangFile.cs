@@ -13,7 +13,7 @@ namespace libLang
 			try
 			{
 				// Open the text file using a stream reader.
-				StreamReader sr = File.OpenText(pPath + "\\Languages\\lang_" + pLang + ".ini");
+				StreamReader sr = File.OpenText(pPath + "/Languages/lang_" + pLang + ".ini");
 
 				// Read each line and store its key=value pair.
 				String line = sr.ReadLine();

@@ -79,7 +79,7 @@ namespace ViewNResize3
 		private int theRegWidth;
 		private int theRegHeight;
 		private string theDir = Application.StartupPath;
-		private string theDefaultPicture = "\\viewnresize.jpg";
+		private string theDefaultPicture = "/viewnresize.jpg";
 		private string theCurrentImagePath = "";
 		private string theLanguage = "";
 		private Hashtable aLabelsHash = new Hashtable();

@@ -22,7 +22,7 @@ public partial class optionsForm  {
   }
     		
  private void updateCBoxLang() {
-  string thePath = theDir+"\\Languages\\";
+  string thePath = theDir+"/Languages/";
   string[] theLangs = Directory.GetFiles(thePath, "lang_*.ini");
   Array.Sort(theLangs);
   foreach(string s in theLangs) {

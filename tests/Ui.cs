@@ -1,0 +1,139 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using ViewNResize3;
+using Xunit;
+
+
+// all test classes share the collection "ui": the forms and the registry are not run in parallel
+/// Drives the program's own forms: private handlers by reflection, modal dialogs answered by a timer.
+static class Ui
+{
+	const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+	public static object Get(object pObj, string pField)
+	{
+		return pObj.GetType().GetField(pField, All).GetValue(pObj);
+	}
+
+	public static MenuItem Menu(object pObj, string pField)
+	{
+		return (MenuItem)Get(pObj, pField);
+	}
+
+	public static object Call(object pObj, string pMethod, params object[] pArgs)
+	{
+		try { return pObj.GetType().GetMethod(pMethod, All).Invoke(pObj, pArgs); }
+		catch (TargetInvocationException ex) { ExceptionDispatchInfo.Capture(ex.InnerException).Throw(); throw; }
+	}
+
+	public static void Key(MainForm pForm, Keys pKeys)
+	{
+		Call(pForm, "MainFormKeyDown", pForm, new KeyEventArgs(pKeys));
+		Application.DoEvents();
+	}
+
+	public static void Toolbar(MainForm pForm, int pIndex)
+	{
+		ToolBar vBar = (ToolBar)Get(pForm, "theToolBar");
+		Call(pForm, "TheToolBarButtonClick", vBar, new ToolBarButtonClickEventArgs(vBar.Buttons[pIndex]));
+	}
+
+	public static void Settings(string pLanguage, string pSmtp)
+	{
+		RegistryKey vKey = Registry.CurrentUser.CreateSubKey("Software\\ViewNResize");
+		vKey.SetValue("Language", pLanguage);
+		vKey.SetValue("FitOnlyBig", "True");
+		vKey.SetValue("DefaultWidth", 640);
+		vKey.SetValue("DefaultHeight", 480);
+		vKey.SetValue("SmtpServer", pSmtp);
+		vKey.SetValue("EmailAddress", "viewer@localhost");
+		vKey.Close();
+	}
+
+	public static string Setting(string pName)
+	{
+		RegistryKey vKey = Registry.CurrentUser.CreateSubKey("Software\\ViewNResize");
+		string vValue = vKey.GetValue(pName).ToString();
+		vKey.Close();
+		return vValue;
+	}
+
+	/// Starts the program as Main does, with English labels unless told otherwise.
+	public static MainForm Start(string pSmtp = "")
+	{
+		Settings("EN", pSmtp);
+		MainForm vForm = new MainForm();
+		vForm.Show();
+		Application.DoEvents();
+		return vForm;
+	}
+
+	/// A folder of JPEGs named a.jpg, b.jpg, ... of the given sizes.
+	public static string Pictures(params int[] pSizes)
+	{
+		string vDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + "/";
+		Directory.CreateDirectory(vDir);
+		for (int i = 0; i < pSizes.Length; i += 2)
+			using (Bitmap vBmp = new Bitmap(pSizes[i], pSizes[i + 1]))
+			{
+				using (Graphics vG = Graphics.FromImage(vBmp))
+					vG.FillRectangle(Brushes.Red, 0, 0, pSizes[i] / 2, pSizes[i + 1]);
+				vBmp.Save(vDir + (char)('a' + i / 2) + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+			}
+		return vDir;
+	}
+
+	public static Size SizeOf(string pPath)
+	{
+		using (Image vImg = Image.FromFile(pPath))
+			return vImg.Size;
+	}
+
+	/// Once the next modal dialog shows, hands it to pAct, which answers it.
+	public static void WhenDialog(Action<Form> pAct)
+	{
+		Timer vTimer = new Timer();
+		vTimer.Interval = 200;
+		vTimer.Tick += delegate
+		{
+			foreach (Form vForm in Application.OpenForms)
+				if (vForm.Modal && vForm.Visible)
+				{
+					vTimer.Stop();
+					pAct(vForm);
+					return;
+				}
+		};
+		vTimer.Start();
+	}
+
+	public static Control Find(Form pForm, string pName)
+	{
+		return pForm.Controls.Find(pName, true)[0];
+	}
+
+	/// Presses the dialog's button that gives pResult, as a person would.
+	public static void Press(Form pForm, DialogResult pResult)
+	{
+		foreach (Control vCtl in pForm.Controls)
+			if (vCtl is Button && (((Button)vCtl).DialogResult == pResult || vCtl.Text.Replace("&", "") == pResult.ToString()))
+			{
+				((Button)vCtl).PerformClick();
+				return;
+			}
+		throw new InvalidOperationException("no " + pResult + " button on " + pForm.Text);
+	}
+
+	/// Answers the next message box with pResult and tells its caption.
+	public static string[] AnswerMessage(DialogResult pResult)
+	{
+		string[] vCaption = { null };
+		WhenDialog(f => { vCaption[0] = f.Text; Press(f, pResult); });
+		return vCaption;
+	}
+}
