@@ -66,11 +66,21 @@ static class Ui
 	/// Starts the program as Main does, with English labels unless told otherwise.
 	public static MainForm Start(string pSmtp = "")
 	{
+		if (theTimer != null)
+			theTimer.Stop();
 		Settings("EN", pSmtp);
 		MainForm vForm = new MainForm();
 		vForm.Show();
 		Application.DoEvents();
 		return vForm;
+	}
+
+	/// Opens a picture as File > Open does once its dialog is answered.
+	public static void Open(MainForm pForm, string pPath)
+	{
+		OpenFileDialog vDialog = (OpenFileDialog)Get(pForm, "theOpenFileDialog");
+		vDialog.FileName = pPath;
+		Call(pForm, "TheOpenFileDialogFileOk", vDialog, new System.ComponentModel.CancelEventArgs());
 	}
 
 	/// A folder of JPEGs named a.jpg, b.jpg, ... of the given sizes.
@@ -94,20 +104,29 @@ static class Ui
 			return vImg.Size;
 	}
 
-	/// Once the next modal dialog shows, hands it to pAct, which answers it.
+	static Timer theTimer;
+
+	/// Once the next modal dialog shows, hands it to pAct, which answers it; a dialog still awaited is no longer.
 	public static void WhenDialog(Action<Form> pAct)
 	{
-		Timer vTimer = new Timer();
+		if (theTimer != null)
+			theTimer.Stop();
+		Timer vTimer = theTimer = new Timer();
 		vTimer.Interval = 200;
 		vTimer.Tick += delegate
 		{
-			foreach (Form vForm in Application.OpenForms)
+			// the newest modal form is the one on top
+			for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+			{
+				Form vForm = Application.OpenForms[i];
 				if (vForm.Modal && vForm.Visible)
 				{
 					vTimer.Stop();
-					pAct(vForm);
+					try { pAct(vForm); }
+					catch (Exception ex) { Console.Error.WriteLine(ex); vForm.Close(); }
 					return;
 				}
+			}
 		};
 		vTimer.Start();
 	}

@@ -519,7 +519,7 @@ namespace ViewNResize3
 			}
 			Text = "ViewNResize 3.0 - " + (num + 1) + "/" + texts.Length + " - " + FullPath.getFileName(theCurrentImagePath);
 			mnuCloseImage.Enabled = true;
-			mnuRestore.Enabled = File.Exists(FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original");
+			mnuRestore.Enabled = File.Exists(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original");
 			if (pImagePath == theDir + theDefaultPicture)
 			{
 				theCurrentImagePath = "";
@@ -994,7 +994,7 @@ namespace ViewNResize3
 			if (theCurrentImagePath != "")
 			{
 				thePictureBox.Image.Dispose();
-				if (File.Exists(FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original"))
+				if (File.Exists(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original"))
 				{
 					var flag = true;
 					try
@@ -1010,7 +1010,7 @@ namespace ViewNResize3
 					{
 						try
 						{
-							File.Copy(FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original", theCurrentImagePath);
+							File.Copy(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original", theCurrentImagePath);
 						}
 						catch (Exception ex2)
 						{
@@ -1021,7 +1021,7 @@ namespace ViewNResize3
 						{
 							try
 							{
-								File.Delete(FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original");
+								File.Delete(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original");
 							}
 							catch (Exception ex3)
 							{
@@ -1032,7 +1032,7 @@ namespace ViewNResize3
 					}
 					if (!flag)
 					{
-						MessageBox.Show(aLabelsHash["ErrorWhileRestoring"].ToString() + " \n" + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original", aLabelsHash["Error"].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+						MessageBox.Show(aLabelsHash["ErrorWhileRestoring"].ToString() + " \n" + FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original", aLabelsHash["Error"].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
 				}
 				else
@@ -1120,13 +1120,13 @@ namespace ViewNResize3
 						}
 						break;
 					case Keys.B:
+						num = -1;
 						if (e.Control)
 						{
 							showBasket();
 						}
 						else
 						{
-							num = -1;
 							addRemoveFromBasket();
 						}
 						break;
