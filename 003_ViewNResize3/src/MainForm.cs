@@ -1357,7 +1357,10 @@ namespace ViewNResize3
 			}
 			var form = new manageEmailForm(ref pPictureBasket);
 			form.ShowDialog();
-			loadImage(theCurrentImagePath);
+			if (theCurrentImagePath != "")
+			{
+				loadImage(theCurrentImagePath);
+			}
 		}
 
 		private void MnuShowBasketClick(object sender, EventArgs e)
