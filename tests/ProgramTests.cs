@@ -52,6 +52,7 @@ public class ProgramTests
 			Ui.Key(vForm, Keys.Right);
 			Assert.Equal(vDir + "b.jpg", Current(vForm));
 			Ui.Key(vForm, Keys.End);
+			Assert.Equal(vDir + "c.jpg", Current(vForm));
 			Ui.Key(vForm, Keys.Right);
 			Assert.Equal("ViewNResize 3.0 - 3/3 - c.jpg", vForm.Text);
 			Ui.Key(vForm, Keys.Home);
@@ -136,8 +137,10 @@ public class ProgramTests
 		Assert.Equal("ViewNResize 3.0", vForm.Text);
 		Assert.Equal("", Current(vForm));
 		Assert.False(Ui.Menu(vForm, "mnuCloseImage").Enabled);
+		bool vClosed = false;
+		vForm.FormClosed += delegate { vClosed = true; };
 		Ui.Key(vForm, Keys.Escape);
-		Assert.True(vForm.IsDisposed);
+		Assert.True(vClosed);
 	}
 
 	[Fact]

@@ -68,6 +68,8 @@ static class Ui
 	{
 		if (theTimer != null)
 			theTimer.Stop();
+		if (theGuard == null)
+			Guard();
 		Settings("EN", pSmtp);
 		MainForm vForm = new MainForm();
 		vForm.Show();
@@ -105,6 +107,27 @@ static class Ui
 	}
 
 	static Timer theTimer;
+	static Timer theGuard;
+
+	/// Closes a modal dialog that no test awaits, so that a broken job fails its test instead of blocking the run.
+	static void Guard()
+	{
+		theGuard = new Timer();
+		theGuard.Interval = 3000;
+		theGuard.Tick += delegate
+		{
+			if (theTimer != null && theTimer.Enabled)
+				return;
+			foreach (Form vForm in Application.OpenForms)
+				if (vForm.Modal && vForm.Visible)
+				{
+					Console.Error.WriteLine("closing a dialog no test awaits: " + vForm.Text);
+					vForm.Close();
+					return;
+				}
+		};
+		theGuard.Start();
+	}
 
 	/// Once the next modal dialog shows, hands it to pAct, which answers it; a dialog still awaited is no longer.
 	public static void WhenDialog(Action<Form> pAct)
