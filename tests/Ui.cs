@@ -6,11 +6,9 @@ using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using ViewNResize3;
-using Xunit;
 
-
-// all test classes share the collection "ui": the forms and the registry are not run in parallel
 /// Drives the program's own forms: private handlers by reflection, modal dialogs answered by a timer.
+/// The test classes share the collection "ui", so that forms and registry are never used in parallel.
 static class Ui
 {
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
@@ -43,7 +41,7 @@ static class Ui
 		Call(pForm, "TheToolBarButtonClick", vBar, new ToolBarButtonClickEventArgs(vBar.Buttons[pIndex]));
 	}
 
-	public static void Settings(string pLanguage, string pSmtp)
+	static void Settings(string pLanguage, string pSmtp)
 	{
 		RegistryKey vKey = Registry.CurrentUser.CreateSubKey("Software\\ViewNResize");
 		vKey.SetValue("Language", pLanguage);
