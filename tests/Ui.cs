@@ -107,6 +107,15 @@ static class Ui
 	static Timer theTimer;
 	static Timer theGuard;
 
+	/// The modal dialog on top, the newest one shown, if any.
+	static Form TopDialog()
+	{
+		for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+			if (Application.OpenForms[i].Modal && Application.OpenForms[i].Visible)
+				return Application.OpenForms[i];
+		return null;
+	}
+
 	/// Closes a modal dialog that no test awaits, so that a broken job fails its test instead of blocking the run.
 	static void Guard()
 	{
@@ -114,15 +123,12 @@ static class Ui
 		theGuard.Interval = 3000;
 		theGuard.Tick += delegate
 		{
-			if (theTimer != null && theTimer.Enabled)
-				return;
-			foreach (Form vForm in Application.OpenForms)
-				if (vForm.Modal && vForm.Visible)
-				{
-					Console.Error.WriteLine("closing a dialog no test awaits: " + vForm.Text);
-					vForm.Close();
-					return;
-				}
+			Form vForm = TopDialog();
+			if (vForm != null && !(theTimer != null && theTimer.Enabled))
+			{
+				Console.Error.WriteLine("closing a dialog no test awaits: " + vForm.Text);
+				vForm.Close();
+			}
 		};
 		theGuard.Start();
 	}
@@ -136,17 +142,12 @@ static class Ui
 		vTimer.Interval = 200;
 		vTimer.Tick += delegate
 		{
-			// the newest modal form is the one on top
-			for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+			Form vForm = TopDialog();
+			if (vForm != null)
 			{
-				Form vForm = Application.OpenForms[i];
-				if (vForm.Modal && vForm.Visible)
-				{
-					vTimer.Stop();
-					try { pAct(vForm); }
-					catch (Exception ex) { Console.Error.WriteLine(ex); vForm.Close(); }
-					return;
-				}
+				vTimer.Stop();
+				try { pAct(vForm); }
+				catch (Exception ex) { Console.Error.WriteLine(ex); vForm.Close(); }
 			}
 		};
 		vTimer.Start();
