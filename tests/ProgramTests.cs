@@ -213,6 +213,28 @@ public class ProgramTests
 	}
 
 	[Fact]
+	public void RestoreWithoutBackup_SaysSo_AndKeepsThePicture()
+	{
+		string vDir = Ui.Pictures(200, 100);
+		byte[] vBytes = File.ReadAllBytes(vDir + "a.jpg");
+		using (MainForm vForm = Ui.Start())
+		{
+			Ui.Open(vForm, vDir + "a.jpg");
+			PictureBox vBox = (PictureBox)Ui.Get(vForm, "thePictureBox");
+			Size vShown = vBox.Image.Size;
+			Size vWhileAsked = Size.Empty;
+			string vCaption = null;
+			Ui.WhenDialog(f => { vCaption = f.Text; vWhileAsked = vBox.Image.Size; Ui.Press(f, DialogResult.OK); });
+			Ui.Toolbar(vForm, 7);
+			Assert.Equal("Restore Original", vCaption);
+			Assert.Equal(vShown, vWhileAsked);
+			Assert.Equal(vShown, vBox.Image.Size);
+			Assert.Equal("ViewNResize 3.0 - 1/1 - a.jpg", vForm.Text);
+			Assert.Equal(vBytes, File.ReadAllBytes(vDir + "a.jpg"));
+		}
+	}
+
+	[Fact]
 	public void ShowBasket_ListsPicturesWithSizes_AndTakesOneOut()
 	{
 		string vDir = Ui.Pictures(200, 100, 200, 100);

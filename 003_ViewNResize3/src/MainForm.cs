@@ -993,9 +993,9 @@ namespace ViewNResize3
 		{
 			if (theCurrentImagePath != "")
 			{
-				thePictureBox.Image.Dispose();
 				if (File.Exists(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original"))
 				{
+					thePictureBox.Image.Dispose();
 					var flag = true;
 					try
 					{
