@@ -37,6 +37,12 @@ public class ProgramTests
 			Assert.Equal("ViewNResize 3.0 - 2/3 - b.jpg", vForm.Text);
 			Assert.Equal("200x100 - " + vDir, ((StatusBar)Ui.Get(vForm, "theStatusBar")).Text);
 			Assert.True(Ui.Menu(vForm, "mnuSaveResizedImage").Enabled);
+			// a picture outside the *.jpg listing (upper-case extension) opens, and browsing goes on from it
+			File.Copy(vDir + "a.jpg", vDir + "D.JPG");
+			Ui.Open(vForm, vDir + "D.JPG");
+			Assert.Equal(vDir + "D.JPG", Current(vForm));
+			Ui.Key(vForm, Keys.Left);
+			Assert.Equal(vDir + "c.jpg", Current(vForm));
 		}
 	}
 
@@ -234,6 +240,52 @@ public class ProgramTests
 		}
 	}
 
+	static void WaitForStop(MenuItem pShow)
+	{
+		System.DateTime vEnd = System.DateTime.Now.AddSeconds(10);
+		while (pShow.Text != "Start slideshow" && System.DateTime.Now < vEnd)
+		{
+			Application.DoEvents();
+			System.Threading.Thread.Sleep(10);
+		}
+		Assert.Equal("Start slideshow", pShow.Text);
+	}
+
+	[Fact]
+	public void Slideshow_ShowsEachPictureOnTheFormsThread_StopsAtTheLast_AndEndsWithTheWindow()
+	{
+		string vDir = Ui.Pictures(200, 100, 200, 100);
+		MainForm vForm = Ui.Start();
+		MenuItem vShow = Ui.Menu(vForm, "mnuSlideShow");
+		int vFromOtherThread = 0;
+		vForm.TextChanged += delegate { if (vForm.InvokeRequired) vFromOtherThread++; };
+		Ui.Open(vForm, vDir + "a.jpg");
+		vShow.PerformClick();
+		Assert.Equal("Stop slideshow", vShow.Text);
+		Assert.False(Ui.Menu(vForm, "mnuPreferences").Enabled);
+		WaitForStop(vShow);
+		Assert.True(Ui.Menu(vForm, "mnuPreferences").Enabled);
+		Assert.Equal("ViewNResize 3.0 - 2/2 - b.jpg", vForm.Text);
+		Assert.Equal(0, vFromOtherThread);
+
+		// closing the picture during a slideshow ends it too, on the start-up picture
+		Ui.Key(vForm, Keys.Home);
+		vShow.PerformClick();
+		Ui.Key(vForm, Keys.Escape);
+		WaitForStop(vShow);
+		Assert.True(Ui.Menu(vForm, "mnuPreferences").Enabled);
+		Assert.Equal("ViewNResize 3.0", vForm.Text);
+
+		// closing the window, as its close button does, ends a running slideshow
+		Ui.Open(vForm, vDir + "a.jpg");
+		vShow.PerformClick();
+		System.Threading.Thread vThread = (System.Threading.Thread)Ui.Get(vForm, "theSlideThread");
+		vForm.Close();
+		bool vEnded = vThread.Join(1000);
+		vThread.Abort();
+		Assert.True(vEnded);
+	}
+
 	[Fact]
 	public void ShowBasket_ListsPicturesWithSizes_AndTakesOneOut()
 	{
@@ -300,6 +352,17 @@ public class ProgramTests
 			Ui.Toolbar(vForm, 10);
 			Assert.Equal("Préférences", vTitle);
 			Assert.Equal("localhost", Ui.Setting("SmtpServer"));
+
+			// with no language chosen in the list, the mail settings are still written
+			Ui.WhenDialog(f =>
+			{
+				Ui.Find(f, "cBoxLang").Text = "";
+				Ui.Find(f, "tBoxSmtp").Text = "mailhost";
+				((Button)Ui.Find(f, "btnOk")).PerformClick();
+			});
+			Ui.Toolbar(vForm, 10);
+			Assert.Equal("mailhost", Ui.Setting("SmtpServer"));
+			Assert.Equal("FR", Ui.Setting("Language"));
 		}
 	}
 }

@@ -51,8 +51,10 @@ namespace libXpPic
             vG.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             Rectangle vDM = new Rectangle(0, 0, pWidth, pHeight);
             vG.DrawImage(pImage, vDM);
+            vG.Dispose();
             pImage.Dispose();
             vSourceImage.Save(pPath, System.Drawing.Imaging.ImageFormat.Jpeg);
+            vSourceImage.Dispose();
         }
 
         /// <summary>

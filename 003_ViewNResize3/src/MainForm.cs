@@ -418,6 +418,7 @@ namespace ViewNResize3
 			KeyDown += MainFormKeyDown;
 			SizeChanged += MainFormSizeChanged;
 			Load += MainFormLoad;
+			Closed += MainFormClosed;
 			Activated += MainFormActivated;
 			MenuComplete += MainFormMenuComplete;
 			ResumeLayout(false);
@@ -513,7 +514,7 @@ namespace ViewNResize3
 			var num = 0;
 			var texts = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
 			Array.Sort(texts);
-			while (string.Compare(theCurrentImagePath, texts[num]) != 0)
+			while (num < texts.Length && string.Compare(theCurrentImagePath, texts[num]) != 0)
 			{
 				num++;
 			}
@@ -556,6 +557,18 @@ namespace ViewNResize3
 			}
 			thePictureBox.Image.Dispose();
 			Close();
+		}
+
+		private void MainFormClosed(object sender, EventArgs e)
+		{
+			try
+			{
+				theSlideThread.Abort();
+			}
+			catch (Exception ex)
+			{
+				ex.ToString();
+			}
 		}
 
 		private void MnuExitClick(object sender, EventArgs e)
@@ -744,7 +757,7 @@ namespace ViewNResize3
 				var num = 0;
 				var texts = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
 				Array.Sort(texts);
-				while (string.Compare(theCurrentImagePath, texts[num]) != 0)
+				while (num < texts.Length && string.Compare(theCurrentImagePath, texts[num]) != 0)
 				{
 					num++;
 				}
@@ -1245,10 +1258,13 @@ namespace ViewNResize3
 			{
 				Thread.Sleep(3000);
 				text = theCurrentImagePath;
-				loadFollowingImage(1);
-				Text += "  :::";
+				Invoke((MethodInvoker)delegate
+				{
+					loadFollowingImage(1);
+					Text += "  :::";
+				});
 			}
-			startStopSlideshow();
+			BeginInvoke(new MethodInvoker(startStopSlideshow));
 		}
 
 		private void MnuSlideShowClick(object sender, EventArgs e)
@@ -1261,7 +1277,14 @@ namespace ViewNResize3
 			if (mnuSlideShow.Text == aLabelsHash["StopSlideShow"].ToString())
 			{
 				theSlideThread.Abort();
-				loadImage(theCurrentImagePath);
+				if (theCurrentImagePath != "")
+				{
+					loadImage(theCurrentImagePath);
+				}
+				else
+				{
+					loadImage(theDir + theDefaultPicture);
+				}
 				mnuSlideShow.Text = aLabelsHash["StartSlideShow"].ToString();
 				mnuPreferences.Enabled = true;
 			}
@@ -1416,7 +1439,7 @@ namespace ViewNResize3
 			var num = 0;
 			var texts = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
 			Array.Sort(texts);
-			while (string.Compare(theCurrentImagePath, texts[num]) != 0)
+			while (num < texts.Length && string.Compare(theCurrentImagePath, texts[num]) != 0)
 			{
 				num++;
 			}

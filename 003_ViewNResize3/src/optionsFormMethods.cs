@@ -198,11 +198,13 @@ MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
    soft.SetValue("DefaultWidth", tBoxWidth.Text);
    soft.SetValue("DefaultHeight", tBoxHeight.Text);
    
+   if (cBoxLang.SelectedIndex >= 0) {
 			    string linguaggioscelto = cBoxLang.Items[cBoxLang.SelectedIndex].ToString();
 			    string[] temp, temp2;
 			    temp = linguaggioscelto.Split('_');
 			    temp2 = temp[1].Split('.');
 			    soft.SetValue("Language", temp2[0]);
+   }
    soft.SetValue("SmtpServer", tBoxSmtp.Text);
    soft.SetValue("EmailAddress", tBoxEmailAddress.Text);
    if (cBoxUseAuth.Checked == true) {
