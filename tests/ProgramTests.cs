@@ -353,10 +353,10 @@ public class ProgramTests
 			Assert.Equal("Préférences", vTitle);
 			Assert.Equal("localhost", Ui.Setting("SmtpServer"));
 
-			// with no language chosen in the list, the mail settings are still written
+			// with no language selected in the list (the stored one has no file there), the mail settings are still written
 			Ui.WhenDialog(f =>
 			{
-				Ui.Find(f, "cBoxLang").Text = "";
+				((ComboBox)Ui.Find(f, "cBoxLang")).SelectedIndex = -1;
 				Ui.Find(f, "tBoxSmtp").Text = "mailhost";
 				((Button)Ui.Find(f, "btnOk")).PerformClick();
 			});
