@@ -511,14 +511,14 @@ namespace ViewNResize3
 			mnuRotateM90.Enabled = true;
 			mnuAddToBasket.Enabled = true;
 			mnuSlideShow.Enabled = true;
-			var num = 0;
-			var texts = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
-			Array.Sort(texts);
-			while (num < texts.Length && string.Compare(theCurrentImagePath, texts[num]) != 0)
+			var index = 0;
+			var pictures = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
+			Array.Sort(pictures);
+			while (index < pictures.Length && string.Compare(theCurrentImagePath, pictures[index]) != 0)
 			{
-				num++;
+				index++;
 			}
-			Text = "ViewNResize 3.0 - " + (num + 1) + "/" + texts.Length + " - " + FullPath.getFileName(theCurrentImagePath);
+			Text = "ViewNResize 3.0 - " + (index + 1) + "/" + pictures.Length + " - " + FullPath.getFileName(theCurrentImagePath);
 			mnuCloseImage.Enabled = true;
 			mnuRestore.Enabled = File.Exists(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original");
 			if (pImagePath == theDir + theDefaultPicture)
@@ -754,31 +754,31 @@ namespace ViewNResize3
 		{
 			if (theCurrentImagePath != "")
 			{
-				var num = 0;
-				var texts = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
-				Array.Sort(texts);
-				while (num < texts.Length && string.Compare(theCurrentImagePath, texts[num]) != 0)
+				var index = 0;
+				var pictures = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
+				Array.Sort(pictures);
+				while (index < pictures.Length && string.Compare(theCurrentImagePath, pictures[index]) != 0)
 				{
-					num++;
+					index++;
 				}
 				switch (pCode)
 				{
 					case 0:
-						num--;
+						index--;
 						break;
 					case 1:
-						num++;
+						index++;
 						break;
 					case 2:
-						num = 0;
+						index = 0;
 						break;
 					case 3:
-						num = texts.Length - 1;
+						index = pictures.Length - 1;
 						break;
 				}
-				if (num < texts.Length && num >= 0)
+				if (index < pictures.Length && index >= 0)
 				{
-					loadImage(texts[num]);
+					loadImage(pictures[index]);
 				}
 			}
 		}
@@ -1436,22 +1436,22 @@ namespace ViewNResize3
 
 		private string getPictureToDisplayAfterDeletion()
 		{
-			var num = 0;
-			var texts = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
-			Array.Sort(texts);
-			while (num < texts.Length && string.Compare(theCurrentImagePath, texts[num]) != 0)
+			var index = 0;
+			var pictures = Directory.GetFiles(FullPath.getPath(theCurrentImagePath), "*.jpg");
+			Array.Sort(pictures);
+			while (index < pictures.Length && string.Compare(theCurrentImagePath, pictures[index]) != 0)
 			{
-				num++;
+				index++;
 			}
-			num++;
-			if (num < texts.Length && num >= 0)
+			index++;
+			if (index < pictures.Length && index >= 0)
 			{
-				return texts[num];
+				return pictures[index];
 			}
-			num -= 2;
-			if (num < texts.Length && num >= 0)
+			index -= 2;
+			if (index < pictures.Length && index >= 0)
 			{
-				return texts[num];
+				return pictures[index];
 			}
 			return theDir + theDefaultPicture;
 		}
