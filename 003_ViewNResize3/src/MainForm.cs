@@ -665,19 +665,19 @@ namespace ViewNResize3
 
 		private void treatMouseUp(MouseEventArgs pE)
 		{
-			var flag = true;
+			var pauseOver = true;
 			try
 			{
 				if (theTempThread.IsAlive)
 				{
-					flag = false;
+					pauseOver = false;
 				}
 			}
 			catch (Exception ex)
 			{
 				ex.ToString();
 			}
-			if (flag)
+			if (pauseOver)
 			{
 				if (theCurrentImagePath == "")
 				{
@@ -930,8 +930,8 @@ namespace ViewNResize3
 		{
 			if (theCurrentImagePath != "")
 			{
-				var flag = true;
-				var image = XpPic.rotatePicture(thePictureBox.Image, pWay);
+				var succeeded = true;
+				var rotatedImage = XpPic.rotatePicture(thePictureBox.Image, pWay);
 				thePictureBox.Image.Dispose();
 				try
 				{
@@ -940,36 +940,36 @@ namespace ViewNResize3
 						File.Copy(theCurrentImagePath, FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original");
 					}
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					ex2.ToString();
-					flag = false;
+					ex.ToString();
+					succeeded = false;
 				}
-				if (File.Exists(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original") && flag)
+				if (File.Exists(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original") && succeeded)
 				{
 					try
 					{
 						File.Delete(theCurrentImagePath);
 					}
-					catch (Exception ex3)
+					catch (Exception ex)
 					{
-						ex3.ToString();
-						flag = false;
+						ex.ToString();
+						succeeded = false;
 					}
-					if (flag)
+					if (succeeded)
 					{
 						try
 						{
-							image.Save(theCurrentImagePath, ImageFormat.Jpeg);
+							rotatedImage.Save(theCurrentImagePath, ImageFormat.Jpeg);
 						}
-						catch (Exception ex5)
+						catch (Exception ex)
 						{
-							flag = false;
-							ex5.ToString();
+							succeeded = false;
+							ex.ToString();
 						}
 					}
 				}
-				if (!flag)
+				if (!succeeded)
 				{
 					if (!File.Exists(theCurrentImagePath))
 					{
@@ -977,9 +977,9 @@ namespace ViewNResize3
 						{
 							File.Copy(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original", theCurrentImagePath);
 						}
-						catch (Exception ex6)
+						catch (Exception ex)
 						{
-							ex6.ToString();
+							ex.ToString();
 						}
 					}
 					MessageBox.Show(aLabelsHash["ErrorWhileRotating"].ToString(), aLabelsHash["Error"].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -1009,41 +1009,41 @@ namespace ViewNResize3
 				if (File.Exists(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original"))
 				{
 					thePictureBox.Image.Dispose();
-					var flag = true;
+					var succeeded = true;
 					try
 					{
 						File.Delete(theCurrentImagePath);
 					}
 					catch (Exception ex)
 					{
-						flag = false;
+						succeeded = false;
 						ex.ToString();
 					}
-					if (flag)
+					if (succeeded)
 					{
 						try
 						{
 							File.Copy(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original", theCurrentImagePath);
 						}
-						catch (Exception ex2)
+						catch (Exception ex)
 						{
-							flag = false;
-							ex2.ToString();
+							succeeded = false;
+							ex.ToString();
 						}
-						if (flag && File.Exists(theCurrentImagePath))
+						if (succeeded && File.Exists(theCurrentImagePath))
 						{
 							try
 							{
 								File.Delete(FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original");
 							}
-							catch (Exception ex3)
+							catch (Exception ex)
 							{
-								flag = false;
-								ex3.ToString();
+								succeeded = false;
+								ex.ToString();
 							}
 						}
 					}
-					if (!flag)
+					if (!succeeded)
 					{
 						MessageBox.Show(aLabelsHash["ErrorWhileRestoring"].ToString() + " \n" + FullPath.getPath(theCurrentImagePath) + FullPath.getFileNameWithoutExtension(theCurrentImagePath) + ".jpg.original", aLabelsHash["Error"].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
