@@ -426,27 +426,27 @@ namespace ViewNResize3
 
 		private void MainFormLoad(object sender, EventArgs e)
 		{
-			var text = "";
+			var startPicture = "";
 			try
 			{
-				text = Environment.GetCommandLineArgs()[1];
+				startPicture = Environment.GetCommandLineArgs()[1];
 			}
 			catch (Exception ex)
 			{
 				ex.ToString();
-				text = "";
+				startPicture = "";
 			}
 			verifyRegistry();
 			adjustMainWindowSize();
 			updateLabels();
 			loadImage(theDir + theDefaultPicture);
-			if (text == "")
+			if (startPicture == "")
 			{
 				loadImage(theDir + theDefaultPicture);
 			}
 			else
 			{
-				loadImage(text);
+				loadImage(startPicture);
 			}
 			XpPic.adjustPictureBox(thePictureBox, theBackPanel.Location.X, theBackPanel.Location.Y, theBackPanel.Width - 2, theBackPanel.Height - 2, mnuFitOnlyBig.Checked);
 			theFlag = true;
@@ -827,8 +827,8 @@ namespace ViewNResize3
 		private void verifyRegistry()
 		{
 			string value = null;
-			var localMachine = Registry.CurrentUser;
-			var registryKey = localMachine.CreateSubKey("Software\\ViewNResize");
+			var currentUser = Registry.CurrentUser;
+			var registryKey = currentUser.CreateSubKey("Software\\ViewNResize");
 			try
 			{
 				value = registryKey.GetValue("FitOnlyBig").ToString();
@@ -918,7 +918,7 @@ namespace ViewNResize3
 				theLanguage = "EN";
 			}
 			registryKey.Close();
-			localMachine.Close();
+			currentUser.Close();
 		}
 
 		private void MnuRotate90Click(object sender, EventArgs e)
@@ -1067,7 +1067,7 @@ namespace ViewNResize3
 
 		private void manageKeyDown(KeyEventArgs e)
 		{
-			var num = 0;
+			var code = 0;
 			if (e.KeyCode == Keys.Escape)
 			{
 				if (theCurrentImagePath != "")
@@ -1084,41 +1084,41 @@ namespace ViewNResize3
 				switch (e.KeyCode)
 				{
 					case Keys.Delete:
-						num = -1;
+						code = -1;
 						deletePicture();
 						break;
 					case Keys.Space:
-						num = 1;
+						code = 1;
 						break;
 					case Keys.Right:
-						num = 1;
+						code = 1;
 						break;
 					case Keys.Left:
-						num = 0;
+						code = 0;
 						break;
 					case Keys.Down:
-						num = 1;
+						code = 1;
 						break;
 					case Keys.Up:
-						num = 0;
+						code = 0;
 						break;
 					case Keys.PageDown:
-						num = 1;
+						code = 1;
 						break;
 					case Keys.PageUp:
-						num = 0;
+						code = 0;
 						break;
 					case Keys.Return:
-						num = 1;
+						code = 1;
 						break;
 					case Keys.Home:
-						num = 2;
+						code = 2;
 						break;
 					case Keys.End:
-						num = 3;
+						code = 3;
 						break;
 					case Keys.R:
-						num = -1;
+						code = -1;
 						if (e.Alt)
 						{
 							restoreImage();
@@ -1133,7 +1133,7 @@ namespace ViewNResize3
 						}
 						break;
 					case Keys.B:
-						num = -1;
+						code = -1;
 						if (e.Control)
 						{
 							showBasket();
@@ -1144,12 +1144,12 @@ namespace ViewNResize3
 						}
 						break;
 					default:
-						num = -1;
+						code = -1;
 						break;
 				}
-				if (num >= 0)
+				if (code >= 0)
 				{
-					loadFollowingImage(num);
+					loadFollowingImage(code);
 				}
 			}
 			else
@@ -1183,22 +1183,22 @@ namespace ViewNResize3
 		private void manageDrop(DragEventArgs pE)
 		{
 			Activate();
-			var text = theCurrentImagePath;
+			var previousPath = theCurrentImagePath;
 			try
 			{
-				var array = (string[])pE.Data.GetData(DataFormats.FileDrop);
-				loadImage(array[0]);
+				var droppedFiles = (string[])pE.Data.GetData(DataFormats.FileDrop);
+				loadImage(droppedFiles[0]);
 				Activate();
 			}
 			catch (Exception ex)
 			{
-				if (text == "")
+				if (previousPath == "")
 				{
 					loadImage(theDir + theDefaultPicture);
 				}
 				else
 				{
-					loadImage(text);
+					loadImage(previousPath);
 				}
 				ex.ToString();
 				MessageBox.Show(aLabelsHash["JpegOnly"].ToString(), aLabelsHash["Error"].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -1253,11 +1253,11 @@ namespace ViewNResize3
 
 		private void slideThread()
 		{
-			var text = "CurrentImage";
-			while (text != theCurrentImagePath)
+			var previousPath = "CurrentImage";
+			while (previousPath != theCurrentImagePath)
 			{
 				Thread.Sleep(3000);
-				text = theCurrentImagePath;
+				previousPath = theCurrentImagePath;
 				Invoke((MethodInvoker)delegate
 				{
 					loadFollowingImage(1);
@@ -1336,8 +1336,8 @@ namespace ViewNResize3
 		private void sendByEmail()
 		{
 			string value = null;
-			var localMachine = Registry.CurrentUser;
-			var registryKey = localMachine.CreateSubKey("Software\\ViewNResize");
+			var currentUser = Registry.CurrentUser;
+			var registryKey = currentUser.CreateSubKey("Software\\ViewNResize");
 			try
 			{
 				value = registryKey.GetValue("SmtpServer").ToString();
@@ -1347,7 +1347,7 @@ namespace ViewNResize3
 				ex.ToString();
 			}
 			registryKey.Close();
-			localMachine.Close();
+			currentUser.Close();
 			if (value == "" || value == null)
 			{
 				MessageBox.Show(aLabelsHash["NoSmtpServer"].ToString() + "\n" + aLabelsHash["IndicateSmtp"].ToString(), aLabelsHash["Error"].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -1361,8 +1361,8 @@ namespace ViewNResize3
 		private void sendDirect(ref Hashtable pPictureBasket)
 		{
 			string value = null;
-			var localMachine = Registry.CurrentUser;
-			var registryKey = localMachine.CreateSubKey("Software\\ViewNResize");
+			var currentUser = Registry.CurrentUser;
+			var registryKey = currentUser.CreateSubKey("Software\\ViewNResize");
 			try
 			{
 				value = registryKey.GetValue("SmtpServer").ToString();
@@ -1372,7 +1372,7 @@ namespace ViewNResize3
 				ex.ToString();
 			}
 			registryKey.Close();
-			localMachine.Close();
+			currentUser.Close();
 			if (value == "" || value == null)
 			{
 				MessageBox.Show(aLabelsHash["NoSmtpServer"].ToString() + "\n" + aLabelsHash["IndicateSmtp"].ToString(), aLabelsHash["Error"].ToString(), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -1502,9 +1502,9 @@ namespace ViewNResize3
 				case 8:
 					if (theCurrentImagePath != "")
 					{
-						var hashtable = new Hashtable();
-						hashtable.Add(theCurrentImagePath, thePictureBox.Width + "x" + thePictureBox.Height);
-						sendDirect(ref hashtable);
+						var currentPicture = new Hashtable();
+						currentPicture.Add(theCurrentImagePath, thePictureBox.Width + "x" + thePictureBox.Height);
+						sendDirect(ref currentPicture);
 					}
 					break;
 				case 9:
