@@ -864,14 +864,12 @@ namespace ViewNResize3
 			if (value != null)
 			{
 				theRegWidth = Convert.ToInt32(value.Trim());
-				theDefaultWidth = Convert.ToInt32(value.Trim());
 				theDefaultWidth = Width + (Convert.ToInt32(value.Trim()) - theBackPanel.Width) + 3;
 			}
 			else
 			{
 				theRegWidth = 640;
 				registryKey.SetValue("DefaultWidth", 640);
-				theDefaultWidth = 640;
 				theDefaultWidth = Width + (640 - theBackPanel.Width) + 3;
 			}
 			value = null;
@@ -1154,8 +1152,7 @@ namespace ViewNResize3
 			}
 			else
 			{
-				var keyCode = e.KeyCode;
-				if (keyCode == Keys.B && e.Control)
+				if (e.KeyCode == Keys.B && e.Control)
 				{
 					showBasket();
 				}
@@ -1458,8 +1455,7 @@ namespace ViewNResize3
 
 		private void TheToolBarButtonClick(object sender, ToolBarButtonClickEventArgs e)
 		{
-			var index = theToolBar.Buttons.IndexOf(e.Button);
-			switch (index)
+			switch (theToolBar.Buttons.IndexOf(e.Button))
 			{
 				case 0:
 					theOpenFileDialog.ShowDialog();
