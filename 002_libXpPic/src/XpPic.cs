@@ -96,7 +96,7 @@ namespace libXpPic
             Encoder vEnc = Encoder.Transformation;
             EncoderParameters vEncParams = new EncoderParameters(1);
             EncoderParameter vRotateFlipEnc;
-            ImageCodecInfo vJgpEncoder = GetEncoderInfo("image/jpeg");
+            ImageCodecInfo vJpgEncoder = GetEncoderInfo("image/jpeg");
 
             vImg = Image.FromFile(pPicturePath);
             vTempStorePath = pPicturePath + ".temp";
@@ -104,7 +104,7 @@ namespace libXpPic
             vRotateFlipEnc = new EncoderParameter(vEnc, (long)EncoderValue.TransformRotate90);
             vEncParams.Param[0] = vRotateFlipEnc;
 
-            vImg.Save(vTempStorePath, vJgpEncoder, vEncParams);
+            vImg.Save(vTempStorePath, vJpgEncoder, vEncParams);
             vImg.Dispose();
             vImg = null;
 

@@ -84,7 +84,7 @@ namespace ViewNResize3
 		private string theLanguage = "";
 		private Hashtable aLabelsHash = new Hashtable();
 		private Hashtable thePictureBasket = new Hashtable();
-		private bool theFlag;
+		private bool theFormLoaded;
 		private Thread theTempThread;
 		private Thread theSlideThread;
 
@@ -449,7 +449,7 @@ namespace ViewNResize3
 				loadImage(startPicture);
 			}
 			XpPic.adjustPictureBox(thePictureBox, theBackPanel.Location.X, theBackPanel.Location.Y, theBackPanel.Width - 2, theBackPanel.Height - 2, mnuFitOnlyBig.Checked);
-			theFlag = true;
+			theFormLoaded = true;
 		}
 
 		private void adjustMainWindowSize()
@@ -579,7 +579,7 @@ namespace ViewNResize3
 		private void MainFormSizeChanged(object sender, EventArgs e)
 		{
 			clickPause();
-			if (theFlag)
+			if (theFormLoaded)
 			{
 				XpPic.adjustPictureBox(thePictureBox, theBackPanel.Location.X, theBackPanel.Location.Y, theBackPanel.Width - 2, theBackPanel.Height - 2, mnuFitOnlyBig.Checked);
 			}
