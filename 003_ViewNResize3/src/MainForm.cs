@@ -1352,6 +1352,7 @@ namespace ViewNResize3
 			}
 			var form = new manageEmailForm(ref thePictureBasket);
 			form.ShowDialog();
+			form.Dispose();
 			loadImage(theCurrentImagePath);
 		}
 
@@ -1377,6 +1378,7 @@ namespace ViewNResize3
 			}
 			var form = new manageEmailForm(ref pPictureBasket);
 			form.ShowDialog();
+			form.Dispose();
 			if (theCurrentImagePath != "")
 			{
 				loadImage(theCurrentImagePath);
